@@ -796,6 +796,9 @@ public class TurnoControl : MonoBehaviour
 
     public void ResolverTurno()
     {
+        turnoAtual++;
+        transform.position = posicaoCutscene;
+        playerInput.posicao = posicaoCutscene;
     }
 
 }
