@@ -32,9 +32,10 @@ public class JogoTestes
     static Transform Jogador => Cenas.Achar("jogador").transform;
     static int[] Slots => Em<Inventario>("jogador").inventario;
 
-    static void Soltar(Component prefab, int vezes = 1)
+    // Items dropped where the player stands, in this order.
+    static void Soltar(params Component[] prefabs)
     {
-        for (int i = 0; i < vezes; i++)
+        foreach (var prefab in prefabs)
             Object.Instantiate(prefab, Jogador.position, Quaternion.identity);
     }
 
@@ -197,8 +198,7 @@ public class JogoTestes
     {
         Cena1();
         var gerador = Em<GeradorItens>("GeradorItens");
-        Soltar(gerador.cordaPrefab);
-        Soltar(gerador.madeiraPrefab);
+        Soltar(gerador.cordaPrefab, gerador.madeiraPrefab);
         AudioSource.played.Clear();
         Quadros(1);
         Assert.Equal(new[] { 2, 1, 0 }, Slots);
@@ -213,7 +213,7 @@ public class JogoTestes
     {
         Cena1();
         var gerador = Em<GeradorItens>("GeradorItens");
-        Soltar(gerador.madeiraPrefab, 4);
+        Soltar(gerador.madeiraPrefab, gerador.madeiraPrefab, gerador.madeiraPrefab, gerador.madeiraPrefab);
         Quadros(2);
         Assert.Equal(new[] { 1, 1, 1 }, Slots);
         Assert.Single(Engine.objects, g => g.CompareTag("Item"));
@@ -289,9 +289,7 @@ public class JogoTestes
         var gerador = Em<GeradorItens>("GeradorItens");
         var jangada = Em<Jangada>("Jangada");
         jangada.madeiraTotal = 4;
-        Soltar(gerador.madeiraPrefab);
-        Soltar(gerador.cordaPrefab);
-        Soltar(gerador.madeiraPrefab);
+        Soltar(gerador.madeiraPrefab, gerador.cordaPrefab, gerador.madeiraPrefab);
         Quadros(1);
         AudioSource.played.Clear();
         Quadros(130, Esquerda);
@@ -303,9 +301,7 @@ public class JogoTestes
 
         jangada.madeiraTotal = 10;
         jangada.cordaTotal = 4;
-        Soltar(gerador.madeiraPrefab);
-        Soltar(gerador.cordaPrefab);
-        Soltar(gerador.madeiraPrefab);
+        Soltar(gerador.madeiraPrefab, gerador.cordaPrefab, gerador.madeiraPrefab);
         Quadros(2);
         Assert.Equal((10, 5), (jangada.madeiraTotal, jangada.cordaTotal));
         Assert.Equal("jangadaCompleta", Em<SpriteRenderer>("Jangada").sprite.name);

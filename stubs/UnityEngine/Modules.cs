@@ -172,8 +172,7 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        internal static IEnumerable<Collider2D> Colliders()
-            => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled);
+        internal static IEnumerable<Collider2D> Colliders() => Engine.Active<Collider2D>().Where(c => c.enabled);
 
         // Edges that touch count as overlapping.
         internal static bool Overlap(Collider2D c, Vector2 min, Vector2 max)
@@ -195,7 +194,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (var body in Engine.Active<Rigidbody2D>().ToList())
                 body.position += body.velocity * Time.fixedDeltaTime;
             var all = Colliders().ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
