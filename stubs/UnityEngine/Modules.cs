@@ -9,8 +9,8 @@ namespace UnityEngine
     public static class Time
     {
         // The host's frame: one fixed step a frame.
-        public static float deltaTime { get; internal set; } = 1f / 60;
-        public static float fixedDeltaTime { get; internal set; } = 1f / 60;
+        public static float deltaTime { get; } = 1f / 60;
+        public static float fixedDeltaTime { get; } = 1f / 60;
         public static float time { get; internal set; }
     }
 
