@@ -22,7 +22,7 @@ public class FomeController : MonoBehaviour
             fome.value = Mathf.MoveTowards(fome.value, 0f, velocidadeFome * Time.deltaTime);
         }
         
-        // Runs every frame while the value is zero, so GameOver is called repeatedly.
+        // Runs every frame while the value is zero; GameOver plays the ending only the first time.
         if(fome.value == 0)
         {
             playerInput.gameObject.GetComponent<GameFinisher>().GameOver();

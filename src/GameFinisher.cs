@@ -59,6 +59,8 @@ public class GameFinisher : MonoBehaviour
 
     public void GameOver()
     {
+        // Hunger and the thermometer call this every frame they stay at 0; the ending plays once.
+        if(panelGameOver.activeSelf) return;
         panelGameOver.SetActive(true);
         contandoTimer = false;
         hud.SetActive(false);

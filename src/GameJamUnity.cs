@@ -27,7 +27,7 @@ public class FollowTarget : MonoBehaviour
 	public bool applyToZ;
 
 	/// <summary>
-	/// Lerp clamps t to 1, so the default of Infinity snaps straight to the target every frame.
+	/// The default of Infinity snaps straight to the target every frame, even while time is stopped.
 	/// </summary>
 	public float velocity = Mathf.Infinity;
 
@@ -46,7 +46,7 @@ public class FollowTarget : MonoBehaviour
 			if(applyToZ)
 				pos.z = targetPos.z;
 
-			Vector3 lerp = Vector3.Lerp(transform.position, pos, velocity * Time.deltaTime);
+			Vector3 lerp = Vector3.Lerp(transform.position, pos, velocity == Mathf.Infinity ? 1f : velocity * Time.deltaTime);
 
 			transform.position = lerp;
 		}
@@ -536,10 +536,10 @@ public class ScoreText : MonoBehaviour
 		
 		text = GetComponent<Text>();
 
-		UpdateVisual(true);
-
 		if(string.IsNullOrEmpty(formatter))
 			formatter = "{0}";
+
+		UpdateVisual(true);
 
 		StartCoroutine(UpdateCR());
 	}
@@ -645,8 +645,8 @@ public class ThermoController : MonoBehaviour
 			termometro.value = Mathf.MoveTowards(termometro.value,10 , (velocidadeTermometro * 2) * Time.deltaTime);
 		}
 
-		// Only an exact 0 ends the game, and GameOver is called again every frame while the value
-		// stays at 0. The player's object must have a GameFinisher.
+		// Only an exact 0 ends the game. GameOver is called again every frame while the value stays
+		// at 0 and plays the ending only the first time. The player's object must have a GameFinisher.
 		if(termometro.value == 0)
 		{
 			playerInput.gameObject.GetComponent<GameFinisher>().GameOver();
