@@ -346,7 +346,7 @@ public class PlayerController : NetworkBehaviour
 		}
 	}
 
-	void TryFixNullGruodnColliders()
+	void TryFixNullGroundColliders()
 	{
 		for(int i = 0; i < groundColliders.Count; i++)
 		{
@@ -367,7 +367,7 @@ public class PlayerController : NetworkBehaviour
 	
 	public void OnFeetCollisionEnter(Collision2D col)
 	{
-		TryFixNullGruodnColliders();
+		TryFixNullGroundColliders();
 
 		// -1 accepts every layer. Otherwise the collider's layer bit must be in the mask.
 		if(platformLayers == -1 || (((1 << col.collider.gameObject.layer) & platformLayers) != 0))
@@ -384,7 +384,7 @@ public class PlayerController : NetworkBehaviour
 
 	public void OnFeetCollisionExit(Collision2D col)
 	{
-		TryFixNullGruodnColliders();
+		TryFixNullGroundColliders();
 
 		if(platformLayers == -1 || (((1 << col.collider.gameObject.layer) & platformLayers) != 0))
 		{
