@@ -408,8 +408,7 @@ public class PlayerController : NetworkBehaviour
 
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool wroteSyncVarDirty = false;
-        return wroteSyncVarDirty;
+        return false;
     }
     public override void OnDeserialize(NetworkReader reader, bool initialState)
     {
