@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class Inventario : MonoBehaviour
 {
     /// <summary>
-    /// Enum order must match the sprites array indices and the 1 and 2 that UsarItens checks.
+    /// Enum order must match the sprites array indices.
     /// </summary>
     public enum itens {vazio, madeira, corda};
 
@@ -51,7 +51,7 @@ public class Inventario : MonoBehaviour
     {
         for(int i = 0; i < inventario.Length; i++)
         {
-            if(inventario[i] == 0)
+            if(inventario[i] == (int)itens.vazio)
             {
                 inventario[i] = (int)item;
                 slotsUI[i].sprite = sprites[(int)item];
@@ -63,9 +63,9 @@ public class Inventario : MonoBehaviour
 
     public void RemoverItens()
     {
-        inventario[0] = 0;
-        inventario[1] = 0;
-        inventario[2] = 0;
+        inventario[0] = (int)itens.vazio;
+        inventario[1] = (int)itens.vazio;
+        inventario[2] = (int)itens.vazio;
         slotsUI[0].sprite = spriteVazio;
         slotsUI[1].sprite = spriteVazio;
         slotsUI[2].sprite = spriteVazio;
@@ -79,11 +79,11 @@ public class Inventario : MonoBehaviour
     {
        for(int i = 0; i < inventario.Length; i++)
        {
-           if(inventario[i] == 1)
+           if(inventario[i] == (int)itens.madeira)
            {
                GameObject.Find("Jangada").GetComponent<Jangada>().AdicionarMadeira();
            }
-           else if(inventario[i] == 2)
+           else if(inventario[i] == (int)itens.corda)
            {
                GameObject.Find("Jangada").GetComponent<Jangada>().AdicionarCorda();
            }
