@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The game's jobs, on the scenes that host/ builds, played frame by frame.</summary>
+/// <summary>The game, on the scenes that host/ builds, played frame by frame.</summary>
 public class JogoTestes
 {
     static readonly KeyCode Cima = KeyCode.UpArrow, Baixo = KeyCode.DownArrow, Direita = KeyCode.RightArrow, Esquerda = KeyCode.LeftArrow;
